@@ -45,14 +45,13 @@ internal interface IDataSharing {
     }
 
     /// <summary>
-    /// The remainder of a division by 2 is only 0 or 1, so the increment is never reached and the
-    /// result is plain integer halving: 7 gives 3.
+    /// Halves and rounds a remainder up: 7 gives 4.
     /// </summary>
     private static int RoundMyNumberInDividingBy2(int tmpFloat) {
         int elem = tmpFloat % 2;
         int result = tmpFloat / 2;
 
-        if (elem >= 5) {
+        if (elem >= 1) {
             result++;
         }
         return result;

@@ -92,7 +92,7 @@ public class ScoreInfo : MonoBehaviour {
                 // Heals 0.4 points with the factor 0.05, capped at 100.
                 IDataSharing.currentLifePoints += damageAmount * 8;
                 IDataSharing.currentLifePoints = IDataSharing.currentLifePoints > 100 ? 100 : IDataSharing.currentLifePoints;
-                PlayMySound(other.gameObject);
+                PlayMySound(player);
                 {
                     // Setting player color
                     StartCoroutine(ChangeMyPlayerColor(Color.green));

@@ -23,5 +23,7 @@ public class DataSharingTests {
         Check(10, 2, 0.25f, 20, 4);
         Check(10, 5, 0.1f, 50, 10);
         Check(10, 8, 0.1f, 50, 10);
+        Check(1, 1, 0.5f, 10, 2);
+        Check(3, 3, 0.25f, 20, 4);
     }
 }

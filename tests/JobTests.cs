@@ -153,6 +153,7 @@ public class JobTests {
         string shown = Run("goto Health");
         Assert.Equal(50.4f, Host.healthSlider.value, 3);
         Assert.Contains("player green", shown);
+        Assert.Contains("sounds: Health Pickup |", shown);
         Assert.False(pickup);
         IDataSharing.currentLifePoints = 99.8f;
         Run("wait 0.5", "goto Health");
