@@ -66,7 +66,6 @@ namespace UnityEngine {
         public static GameObject FindGameObjectWithTag(string tmpTag) => FindGameObjectsWithTag(tmpTag).FirstOrDefault();
 
         internal void Remove() {
-            destroyed = true;
             all.Remove(this);
             transform.SetParent(null);
         }
