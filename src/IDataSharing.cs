@@ -47,11 +47,11 @@ internal interface IDataSharing {
     /// <summary>
     /// Halves and rounds a remainder up: 7 gives 4.
     /// </summary>
-    private static int RoundMyNumberInDividingBy2(int tmpFloat) {
-        int elem = tmpFloat % 2;
-        int result = tmpFloat / 2;
+    private static int RoundMyNumberInDividingBy2(int tmpNumber) {
+        int remainder = tmpNumber % 2;
+        int result = tmpNumber / 2;
 
-        if (elem >= 1) {
+        if (remainder >= 1) {
             result++;
         }
         return result;
