@@ -9,7 +9,7 @@ public class SettingTags : MonoBehaviour {
     /// parentGameObject.
     /// </summary>
     private void Start() {
-        if (parentGameObject.gameObject.CompareTag("Labyrinth")) {
+        if (parentGameObject.CompareTag("Labyrinth")) {
             // All children will be treated here
             foreach (Transform child in transform) {
                 MeshCollider _collider = child.gameObject.AddComponent<MeshCollider>();
@@ -20,14 +20,14 @@ public class SettingTags : MonoBehaviour {
                 child.gameObject.tag = "Wall";
                 child.AddComponent<CollidingSoundWithPlayer>();
             }
-        } else if (parentGameObject.gameObject.CompareTag("Borders")) {
+        } else if (parentGameObject.CompareTag("Borders")) {
             foreach (Transform child in transform) {
                 BoxCollider _collider = child.gameObject.AddComponent<BoxCollider>();
                 _collider.isTrigger = true;
                 child.gameObject.tag = "Wall";
                 child.AddComponent<CollidingSoundWithPlayer>();
             }
-        } else if (parentGameObject.gameObject.CompareTag("Stairs")) {
+        } else if (parentGameObject.CompareTag("Stairs")) {
             // All children will be treated here
             foreach (Transform child in transform) {
                 BoxCollider _collider = child.gameObject.AddComponent<BoxCollider>();
