@@ -35,9 +35,9 @@ public class ScoreInfo : MonoBehaviour {
         // Level goal is the number of direct children under the coins parent.
         maxScore = parentOfCoins.transform.childCount;
         player = GameObject.FindGameObjectWithTag("Player");
-        player.gameObject.AddComponent<CollidingSoundWithPlayer>();
+        player.AddComponent<CollidingSoundWithPlayer>();
         // Copy of the starting material, restored after a colour flash.
-        defaultPlayerMaterial = new Material(player.gameObject.GetComponent<Renderer>().material);
+        defaultPlayerMaterial = new Material(player.GetComponent<Renderer>().material);
         healthSlider.value = IDataSharing.currentLifePoints;
         myQuitButton.onClick.AddListener(() => {
             Application.Quit();
@@ -48,7 +48,7 @@ public class ScoreInfo : MonoBehaviour {
         Cursor.visible = false;
         endGameObject.SetActive(false);
         // Quit button shows only on touch devices without a mouse, where Escape is unavailable.
-        myQuitButton.gameObject.SetActive(Input.touchSupported && !Input.mousePresent ? true : false);
+        myQuitButton.gameObject.SetActive(Input.touchSupported && !Input.mousePresent);
         damageAmount = IDataSharing.CalculateDamageFactor();
         countText.text = IDataSharing.currentScore.ToString() + " / " + maxScore.ToString();
         levelText.text = IDataSharing.currentLevel.ToString() + " / " + IDataSharing.totalNumberOfLevels.ToString();
@@ -93,17 +93,13 @@ public class ScoreInfo : MonoBehaviour {
                 IDataSharing.currentLifePoints += damageAmount * 8;
                 IDataSharing.currentLifePoints = IDataSharing.currentLifePoints > 100 ? 100 : IDataSharing.currentLifePoints;
                 PlayMySound(player);
-                {
-                    // Setting player color
-                    StartCoroutine(ChangeMyPlayerColor(Color.green));
-                }
+                // Setting player color
+                StartCoroutine(ChangeMyPlayerColor(Color.green));
             } else if (other.gameObject.CompareTag("Enemy") || other.gameObject.CompareTag("Enemy2")) {
                 // Enemy costs 0.1 and Enemy2 0.2 points with the factor 0.05.
                 IDataSharing.currentLifePoints -= other.gameObject.CompareTag("Enemy") ? damageAmount * 2 : damageAmount * 4;
                 PlayMySound(other.gameObject);
-                {
-                    StartCoroutine(ChangeMyPlayerColor(Color.red));
-                }
+                StartCoroutine(ChangeMyPlayerColor(Color.red));
             } else if (other.gameObject.CompareTag("Wall")) {
                 PlayMySound(other.gameObject);
             }
@@ -126,16 +122,14 @@ public class ScoreInfo : MonoBehaviour {
     }
 
     private void PlayMySound(GameObject tmpGameObject) {
-        // The explicit bool cast uses Unity's object test, so objects without the sound component
-        // are skipped.
-        if ((bool)tmpGameObject.GetComponent<CollidingSoundWithPlayer>()) {
+        // Unity's object test skips objects without the sound component.
+        if (tmpGameObject.GetComponent<CollidingSoundWithPlayer>()) {
             tmpGameObject.GetComponent<CollidingSoundWithPlayer>().PlayMySound();
         }
     }
 
     public void ChangeMyCoinColor(GameObject tmpCoin) {
-        Color newColor = Color.gray;
-        tmpCoin.gameObject.GetComponent<Renderer>().material.color = newColor;
+        tmpCoin.GetComponent<Renderer>().material.color = Color.gray;
     }
 
     /// <summary>
@@ -143,9 +137,9 @@ public class ScoreInfo : MonoBehaviour {
     /// whichever restores last.
     /// </summary>
     public IEnumerator ChangeMyPlayerColor(Color tmpColor, float tmpSecondsToWait = 0.2f) {
-        player.gameObject.GetComponent<Renderer>().material.color = tmpColor;
+        player.GetComponent<Renderer>().material.color = tmpColor;
         yield return new WaitForSeconds(tmpSecondsToWait);
-        player.gameObject.GetComponent<Renderer>().material = defaultPlayerMaterial;
+        player.GetComponent<Renderer>().material = defaultPlayerMaterial;
     }
 
     private void AutoSaveCurrentLevel(int currentLevel) {
