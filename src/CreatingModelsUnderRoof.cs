@@ -45,14 +45,14 @@ public class CreatingModelsUnderRoof : MonoBehaviour {
             float yPos = Random.Range(myRoofModel.transform.position.y - 50, myRoofModel.transform.position.y - 2);
             float zPos = Random.Range(minCoordinate, maxCoordinate);
             float xTilt = Random.Range(0.4f, 1.6f);
-            float zTilt = Random.Range(0.4f, 1.6f);
+            float yTilt = Random.Range(0.4f, 1.6f);
 
             // Keeps the x tilt out of the band around 1; the quaternion is built unnormalised, so
             // these values only set a random-looking rotation.
             if (xTilt >= 0.9 && xTilt <= 1.1) {
                 xTilt = 0.8f;
             }
-            GameObject gameObjectInstance = Instantiate(tmpGameObject, new Vector3(xPos, yPos, zPos), new Quaternion(xTilt, zTilt, 0, 1));
+            GameObject gameObjectInstance = Instantiate(tmpGameObject, new Vector3(xPos, yPos, zPos), new Quaternion(xTilt, yTilt, 0, 1));
             // Activated explicitly so inactive templates in the scene can serve as prefabs.
             gameObjectInstance.SetActive(true);
             yield return new WaitForSeconds(tmpSecondsToCreateNewModel);
