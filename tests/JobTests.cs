@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// One test a job of the game, through the scenes that example/ builds, driven as its commands do.
+// What a player does in the game, through the scenes that example/ builds, driven as its commands do.
 public class JobTests {
     private readonly string save;
 
